@@ -12,7 +12,7 @@ namespace AcpbiActivate.Model
         public Aluno GetAluno(string nome, string email)
         {
             HttpClient client = new HttpClient();
-            client.BaseAddress = new Uri("http://api.cursos.example/ativacao/Api/");
+            client.BaseAddress = new Uri(Settings.Default.EnderecoApi);
 
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
@@ -31,7 +31,7 @@ namespace AcpbiActivate.Model
         public Aluno GetAluno(string id)
         {
             HttpClient client = new HttpClient();
-            client.BaseAddress = new Uri("http://api.cursos.example/ativacao/Api/");
+            client.BaseAddress = new Uri(Settings.Default.EnderecoApi);
 
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
@@ -67,7 +67,7 @@ namespace AcpbiActivate.Model
             try
             {
                 HttpClient client = new HttpClient();
-                client.BaseAddress = new Uri("http://api.cursos.example/ativacao/Api/");
+                client.BaseAddress = new Uri(Settings.Default.EnderecoApi);
 
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

@@ -10,5 +10,14 @@ namespace AcpbiActivate.Properties
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://api.cursos.example/ativacao/Api/")]
+        public string EnderecoApi {
+            get {
+                return ((string)(this["EnderecoApi"]));
+            }
+        }
     }
 }
