@@ -64,7 +64,6 @@ namespace AcpbiActivate
             catch (Exception)
             {
                 txtLogAtivacao.AppendText($"{DateTime.Now}: Processo finalizado com erro." + Environment.NewLine);
-                throw;
             }
         }
 
@@ -94,6 +93,7 @@ namespace AcpbiActivate
                     };
                     processApply.Start();
                     processApply.WaitForExit();
+                    processApply.Dispose();
 
                     txtLogAtivacao.AppendText($"{DateTime.Now}: Chave de ativação do aluno aplicada com sucesso." + Environment.NewLine);
                 }
@@ -128,6 +128,7 @@ namespace AcpbiActivate
                 };
                 processApply.Start();
                 processApply.WaitForExit();
+                processApply.Dispose();
 
                 txtLogAtivacao.AppendText($"{DateTime.Now}: Windows ativado com sucesso." + Environment.NewLine);
             }
@@ -161,13 +162,30 @@ namespace AcpbiActivate
 
 
             txtLogAtivacao.Text = string.Empty;
+            btnAtivarWindows.IsEnabled = false;
             var model = new AlunoModel();
 
             txtLogAtivacao.AppendText($"{DateTime.Now}: Recuperando dados do aluno." + Environment.NewLine);
 
             var chave = StringCipher.Decrypt(txtChave.Text.Trim(), GlobalStrings.PasswordKeyEmail);
+            if (chave == null)
+            {
+                lblStatus.Text = "A Chave não está no formato correto.";
+                imgStatus.Source = new BitmapImage(new Uri(@"Assets/Fail.png", UriKind.Relative));
+                return;
+            }
 
-            aluno = model.GetAluno(chave);
+            try
+            {
+                aluno = model.GetAluno(chave);
+            }
+            catch (Exception)
+            {
+                txtLogAtivacao.AppendText($"{DateTime.Now}: Erro ao recuperar os dados do aluno." + Environment.NewLine);
+                lblStatus.Text = "Não foi possível recuperar os dados do aluno.";
+                imgStatus.Source = new BitmapImage(new Uri(@"Assets/Fail.png", UriKind.Relative));
+                return;
+            }
 
             //Validando os dados do aluno
             txtLogAtivacao.AppendText($"{DateTime.Now}: Validando dados do aluno." + Environment.NewLine);
