@@ -70,8 +70,6 @@ namespace AcpbiActivate
 
         private void AplicarChaveWindows()
         {
-            var arguments = string.Empty;
-
             try
             {
                 if (aluno != null && aluno.ChaveWindows != null && !string.IsNullOrEmpty(aluno.ChaveWindows.Chave))
