@@ -119,7 +119,7 @@ namespace AcpbiActivate
                     {
                         FileName = "cscript",
                         WorkingDirectory = @"C:\Windows\System32\",
-                        Arguments = $"//B //Nologo slmgr.vbs -ato",
+                        Arguments = "//B //Nologo slmgr.vbs -ato",
                         WindowStyle = ProcessWindowStyle.Hidden
                     }
 
