@@ -113,7 +113,7 @@ namespace AcpbiActivate
             {
                 txtLogAtivacao.AppendText($"{DateTime.Now}: Ativando o Windows." + Environment.NewLine);
 
-                var processApply = new Process
+                var processActivate = new Process
                 {
                     StartInfo =
                     {
@@ -124,9 +124,9 @@ namespace AcpbiActivate
                     }
 
                 };
-                processApply.Start();
-                processApply.WaitForExit();
-                processApply.Dispose();
+                processActivate.Start();
+                processActivate.WaitForExit();
+                processActivate.Dispose();
 
                 txtLogAtivacao.AppendText($"{DateTime.Now}: Windows ativado com sucesso." + Environment.NewLine);
             }
